@@ -770,7 +770,7 @@ namespace InstaladorTELVATRO
                     System.IO.File.WriteAllText("telvatroUA10.sql", text);
                 // WorkingDirectory is the executable's folder, so the relative -i path finds the
                 // script only when that is also the current directory where it was written.
-                Process.Start(new ProcessStartInfo("OSQL.exe", "-Usa -P" + nuevaPass + " -Slocalhost\\Telvatro -iateneoUA10.sql")
+                Process.Start(new ProcessStartInfo("OSQL.exe", "-Usa -P" + nuevaPass + " -Slocalhost\\Telvatro -itelvatroUA10.sql")
                 {
                     WorkingDirectory = Path.GetDirectoryName(Application.ExecutablePath),
                     RedirectStandardOutput = false,
