@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using minigestor.datos;
-using minigestor.utiles;
 using gestor.utiles;
 using telvatro.utiles;
 
@@ -295,7 +294,7 @@ namespace minigestor
             // fecha para clase Fecha de minigestor, compatibilidad Java
             string horaC = Fecha.javaTimeStamp(DateTime.Now);
 
-            comm.enviar(COD_ENVIADO.COD_QUIERETICKET, 
+            comm.enviar(COD_ENVIADO.ENVIO_NUEVO_CANDIDATO, 
                 gestor.numeroGestor,
                 nif,
                 nombre,

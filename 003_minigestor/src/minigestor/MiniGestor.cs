@@ -60,7 +60,7 @@ namespace minigestor
             }
             else
             {
-                comunicaciones.enviar(COD_ENVIADO.CONEXION_GESTMINI_INICIO,"minGestor", "2");
+                comunicaciones.enviar(COD_ENVIADO.CONEXION,"minGestor", "2");
             }
         }
 
@@ -90,7 +90,7 @@ namespace minigestor
 
                 principal.congelarUI(true);
 
-                comunicaciones.enviar(COD_ENVIADO.SOLICITO_TODOS_CANDIDATOS, "xx");
+                comunicaciones.enviar(COD_ENVIADO.ENVIAR_TABLA_CANDIDATOS, "xx");
             }
             catch
             {
@@ -183,7 +183,7 @@ namespace minigestor
             }
             String id = r.Id.ToString();
             
-            comunicaciones.enviar(COD_ENVIADO.AUTOASIGNACION, id ?? "" , conf.mesa);
+            comunicaciones.enviar(COD_ENVIADO.ENVIO_MANUAL_A_MESA, id ?? "" , conf.mesa);
         }
 
         internal void cambiaEstadoCandidato(string msj)
@@ -235,7 +235,7 @@ namespace minigestor
 
         public void comunicaCambioEstado(RegistroCandidatos reg)
         {
-            comunicaciones.enviar(COD_ENVIADO.CAMBIO_ESTADO,numeroGestor,reg.ToString());
+            comunicaciones.enviar(COD_ENVIADO.ENVIO_MODIFICACION_CANDIDATO,numeroGestor,reg.ToString());
         }
 
         public void lanzarCliente()

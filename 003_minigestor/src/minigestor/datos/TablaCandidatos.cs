@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using gestor.datos.pedirturno;
 using gestor.utiles;
 using System.Windows.Forms;
 
