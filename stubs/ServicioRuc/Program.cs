@@ -40,7 +40,8 @@ namespace ServicioRuc
         public static ServiceHost abrir(string direccion, string fichero)
         {
             ServiceHost host = new ServiceHost(new ServicioConsultaRUC(fichero), new Uri(direccion));
-            host.AddServiceEndpoint(typeof(IServiceConsultaRUC), new BasicHttpBinding(), "");
+            // solo en la direccion del ajuste (HostNameComparisonMode.Exact), no en todas las de la maquina
+            host.AddServiceEndpoint(typeof(IServiceConsultaRUC), new BasicHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact }, "");
             host.Open();
             return host;
         }

@@ -8,6 +8,7 @@ namespace operador {
 							INICIO = 3, 
 							TRABAJO_A_LIBRE = 4,
 							LIBRE_A_INICIO = 5,
+							CAMBIO_ESTADO = 6,
 							DESCANSO_A_LIBRE = 7,
 							LIBRE_A_DESCANSO = 13,
 							TRABAJO_A_DESCANSO = 14,

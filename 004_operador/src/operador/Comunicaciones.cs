@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using telvatro.sockets;
 using System.Windows.Forms;
-using telvatro.idenfiscal;
 using telvatro.utiles;
 
 namespace operador
@@ -171,8 +170,19 @@ namespace operador
 
         private void socket_mensajeRecibido(object sender, telvatro.sockets.MensajeRecibidoArgs e)
         {
-            principal.BeginInvoke(mensajeDelegate,e.codigo, e.mensaje);
+            //Bajo Mono las llamadas de BeginInvoke no siempre se atienden en orden: cada una atiende el mensaje más antiguo
+            lock (pendientes) pendientes.Enqueue(e);
+            principal.BeginInvoke(new MethodInvoker(atenderPendiente));
 
+        }
+
+        private System.Collections.Generic.Queue<MensajeRecibidoArgs> pendientes = new System.Collections.Generic.Queue<MensajeRecibidoArgs>();
+
+        private void atenderPendiente()
+        {
+            MensajeRecibidoArgs e;
+            lock (pendientes) e = pendientes.Dequeue();
+            mensajeDelegate(e.codigo, e.mensaje);
         }
 
         public void enviar(COD_ENVIADO codigo, params string[] msgs)
@@ -284,7 +294,7 @@ namespace operador
         }
         internal void solicitarConexion(ESTADO_OPERADOR estadoInicio)
         {
-            this.enviar(COD_ENVIADO.CONEXION_SOLICITADA, ((int)estadoInicio).ToString(), principal.version + " (.NET)");
+            this.enviar(COD_ENVIADO.CONEXION, ((int)estadoInicio).ToString(), principal.version + " (.NET)");
         }
 
         public void enviarCambioEstado(COD_ENVIADO codigo, string id)
@@ -314,7 +324,7 @@ namespace operador
 
         internal void enviarEstadoNavegacion(bool navegar)
         {
-            enviar(COD_ENVIADO.CAMBIA_ESTADO_NAVEGACION, navegar ? "0" : "1");
+            enviar(COD_ENVIADO.ENVIO_ESTADO_NAVEGACION, navegar ? "0" : "1");
         }
 
         internal void desconectar()
@@ -324,12 +334,12 @@ namespace operador
 
         internal void solicitarListaAdministradores()
         {
-            enviar(COD_ENVIADO.LISTA_ADMINISTRADORES, "-1");
+            enviar(COD_ENVIADO.SOLICITAR_LISTA_ADMINISTRADORES, "-1");
         }
 
         public void solicitarOperadores(string cola)
         {
-            enviar(COD_ENVIADO.LISTA_OPERADORES, cola);
+            enviar(COD_ENVIADO.SOLICITO_LISTA_OPERADORES, cola);
         }
 
       

@@ -81,6 +81,7 @@ namespace operador
             scriptInicio = valor("ScriptInicioCita",(string)null);
             scriptFinal = valor("ScriptFinalCita" ,(string)null);
             recordarFinalizar = valor("RecordarFinalizar",recordarFinalizar);
+            navegarIntranet = valor("NavegarIntranet", navegarIntranet);
             logNavegacion = valor("LogNavegacion", logNavegacion);
             string colasOfi =valor("ColasReenvioVisibles", "").ToUpper();
             string colasSistema = valor("ColasReenvioInvisibles", "").ToUpper();

@@ -7,7 +7,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using InfoUsuarioSistema;
 
 namespace operador
 {

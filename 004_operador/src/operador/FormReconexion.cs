@@ -11,7 +11,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using telvatro.utiles;
-using InfoUsuarioSistema;
 
 namespace operador
 {

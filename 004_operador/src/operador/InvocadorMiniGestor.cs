@@ -7,7 +7,6 @@
 using System;
 using System.Windows.Forms;
 using telvatro.utiles;
-using InfoUsuarioSistema;
 using System.Reflection;
 
 namespace operador

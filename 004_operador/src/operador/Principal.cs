@@ -604,7 +604,7 @@ namespace operador
                     if (huecoPedido != "") { 
                         MessageBox.Show("recuperar hueco" + huecoPedido);
                         reponerHueco(); }
-                    comm.enviar(COD_ENVIADO.SOLICITAR_HUECO, colaDestino.cola);
+                    comm.enviar(COD_ENVIADO.SOLICITO_HUECO, colaDestino.cola);
                 }
                    
             }
@@ -830,6 +830,7 @@ namespace operador
 
         void salirDelTodo(bool conReinicio)
         {
+            pararStayAlive();
             cerrarMiniGestor();
             comm.desconectar();
             if (conReinicio)
@@ -1072,7 +1073,7 @@ namespace operador
                     }
                     sr.Close();
                     string documento = nombreSinExtension(f);
-                    comm.enviar(COD_ENVIADO.PRODUCTO_COMPLETO, cliente.nif, documento, sb.ToString());
+                    comm.enviar(COD_ENVIADO.ENVIO_REG_PRODUCTOS, cliente.nif, documento, sb.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -1093,7 +1094,7 @@ namespace operador
 
                 sr.Close();
                 if (sb.Length<130) return;
-                comm.enviar(COD_ENVIADO.GRABAR_NOTA,cliente.Id,sb.ToString());
+                comm.enviar(COD_ENVIADO.ENVIO_NOTA,cliente.Id,sb.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -1523,12 +1524,12 @@ namespace operador
 
             if (idReenvio != null && segundaCola != null && ticketParaReenviar.StartsWith(segundaCola))
             {
-                comm.enviar(COD_ENVIADO.REENVIO_HUECO, cliente.ticket, idReenvio);
+                comm.enviar(COD_ENVIADO.REENVIO_SEGUNDA_COLA, cliente.ticket, idReenvio);
                 ticketParaReenviar = null;
             }
             else
             {
-                comm.enviar(COD_ENVIADO.REENVIO, ticketParaReenviar, mesa);
+                comm.enviar(COD_ENVIADO.REENVIO_COLA, ticketParaReenviar, mesa);
                 ticketParaReenviar = null;
                 idConTiket = null;
                 mesa = "";
@@ -1656,7 +1657,7 @@ namespace operador
             traerAlFrente();
             MessageBox.Show(querido.Replace("#", "\n"), "Mensaje del " + nomOrigen, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             if (nomOrigen != "NoRetorno")
-                comm.enviar(COD_ENVIADO.MENSAJE_RECIBIDO_CONFIRMACION, idMensaje);
+                comm.enviar(COD_ENVIADO.MENSAJE_RECIBIDO, idMensaje);
         }
         
 
@@ -1693,6 +1694,10 @@ namespace operador
 
         internal void ejecutaScript(string msg)
         {
+            string[] datos = msg.Split('|');
+            string[] argumentos = new string[datos.Length - 1];
+            Array.Copy(datos, 1, argumentos, 0, argumentos.Length);
+            ProgramaExterno.run(appPath + "\\Scripts\\" + datos[0], argumentos);
         }
 
 
@@ -1887,7 +1892,7 @@ namespace operador
 		    }	
             btReenvio.Enabled = false;
             reenvioCondicionado = true;
-		    comm.enviar(COD_ENVIADO.AUTO_ENVIO,nif,nombre,colaCero);
+		    comm.enviar(COD_ENVIADO.SOLICITO_AUTOENVIO_COLACERO,nif,nombre,colaCero);
         }
 	
         internal void reeenviar(string msg)
@@ -1924,11 +1929,11 @@ namespace operador
         }
 
         internal void enviarFavoritasEstadisticas(string favoritasAhora) {
-            comm.enviar(COD_ENVIADO.ENVIAR_FAV_ESTADISTICAS, favoritasAhora);
+            comm.enviar(COD_ENVIADO.ENVIO_FAVORITAS_ESTADISTICAS, favoritasAhora);
         }
 
         internal void enviarModificacionCategoriaCandidato(string id, string nuevaCategoria) {
-            comm.enviar(COD_ENVIADO.MODIFICAR_CAT_CANDIDATO, id, nuevaCategoria);
+            comm.enviar(COD_ENVIADO.ENVIO_MODIFICACION_CAT_REGISTRO, id, nuevaCategoria);
         }
 
         internal bool comprobarReentrada() {
@@ -1983,7 +1988,7 @@ namespace operador
             {
 		        TimeSpan diff1 = DateTime.Now - cliente.horaInicio; 
                 string txt = string.Format("-- Cita Demasiado Larga --# La mesa {0} lleva {1} minutos atendiendo una cita", comm.mesa, ((int)diff1.TotalMinutes).ToString());
-                comm.enviar(COD_ENVIADO.TRAZA, txt);
+                comm.enviar(COD_ENVIADO.MENSAJE_AL_ADMINISTRADOR, txt);
                 timerCitaLarga.Stop();
                 // Reseteo el temporizador para no abusar del operador...
                 timerCitaLarga.Interval = 60 * 1000 * 6;	//6 minutos

@@ -2,7 +2,6 @@
  * Entry point: creates the main form with the command-line arguments and exits if its re-entry
  * check fails. Otherwise it either runs the loader path or runs the main form's message loop.
  */
-using InfoUsuarioSistema;
 using System;
 using System.Windows.Forms;
 

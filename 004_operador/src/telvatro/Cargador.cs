@@ -5,6 +5,7 @@ using System.IO;
 using telvatro.utiles;
 using operador.utiles;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace telvatro
 {
@@ -239,7 +240,7 @@ namespace telvatro
                             mm("Cierre esta ventana");
                             volcarLogConsola();
                             esperandoParaSalir = true;
-                            File.Delete(ficheroFTP);
+                            File.Delete(receptor.fichero);
                         }
                     }
                 }

@@ -181,7 +181,7 @@ namespace telvatro.sockets
         if (bufer[i] == '\n')
         {
           int ifin = i0 + i;
-          if (i > 0 && bufer[i - 1] == '\r') ifin--;
+          if (ifin > i1flujo && sb[ifin - 1] == '\r') ifin--;
           if (ifin - i1flujo > 0)
           {
             nuevoMensaje(sb.ToString(i1flujo, ifin - i1flujo));

@@ -155,6 +155,11 @@ namespace telvatro.sockets
             {
                 SocketPacket theSockId = asyn.AsyncState as SocketPacket;
                 int iRx = theSockId.socket.EndReceive(asyn);
+                if (iRx == 0)  //El servidor ha cerrado la conexión
+                {
+                    fireErrorSocket(0, "Conexión cerrada por el servidor");
+                    return;
+                }
 
                 if(_modoBin)  //Pasado del entorno sin byte de comando
                 {
@@ -212,7 +217,7 @@ namespace telvatro.sockets
                 if (bufer [k]== '\n') //Los mensajes los separa el salto de línea
 				{
 					elfin = p0 +k;  //Busca anterior cr : partiendo de bufer, por lo que debe restarse la diferencia
-                    if (k > 0 && bufer[k - 1] == '\r')
+                    if (elfin > ant && sb[elfin - 1] == '\r')
                     {
                         --elfin;
                     }
