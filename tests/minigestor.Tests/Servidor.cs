@@ -124,9 +124,6 @@ namespace minigestor.Tests
         }
 
         /// <summary>
-        /// Pulsa el boton del proximo MessageBox; devuelve su titulo cuando se ha cerrado
-        /// </summary>
-        /// <summary>
         /// Lo que ha llegado del modulo y no se ha leido
         /// </summary>
         public int sinLeer()
@@ -134,6 +131,10 @@ namespace minigestor.Tests
             Thread.Sleep(100);
             return cliente.Available + pendiente.Length;
         }
+
+        /// <summary>
+        /// Pulsa el boton del proximo MessageBox; devuelve su titulo cuando se ha cerrado
+        /// </summary>
 
         public static Func<string> contestar(string boton)
         {
@@ -160,6 +161,14 @@ namespace minigestor.Tests
         public static T control<T>(Form f, string nombre) where T : Control
         {
             return (T)f.Controls.Find(nombre, true)[0];
+        }
+
+        /// <summary>
+        /// El servidor cierra la conexion
+        /// </summary>
+        public void cerrarConexion()
+        {
+            cliente.Close();
         }
 
         public void Dispose()

@@ -142,5 +142,15 @@ namespace minigestor.Tests
             Assert.False(s.gestor.comunicaciones.abierto);
             s.Dispose();
         }
+
+        [Fact]
+        public void SeCierraCuandoElServidorCierraLaConexion()
+        {
+            Servidor s = new Servidor();
+            s.cargar();
+            s.cerrarConexion();
+            Servidor.esperar(() => s.gestor.principal.IsDisposed);
+            s.Dispose();
+        }
     }
 }

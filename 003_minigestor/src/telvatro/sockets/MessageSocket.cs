@@ -134,6 +134,11 @@ namespace telvatro.sockets
     {
       SocketPacket theSockId = (SocketPacket)asyn.AsyncState;						// parametros del Begin..
       int iRx = theSockId.socket.EndReceive(asyn);                  // siempre va al final esto con Recv
+      if (iRx == 0)  // el servidor ha cerrado la conexion
+      {
+        fireErrorSocket(0, "Conexion cerrada por el servidor");
+        return;
+      }
       if (_modoBin)
       {
         byte[] bytes = new byte[iRx];
