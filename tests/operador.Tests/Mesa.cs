@@ -125,6 +125,12 @@ namespace operador.Tests
             throw new Exception("conexion cerrada esperando " + codigo);
         }
 
+        /// <summary>El servidor cierra la conexion de la mesa</summary>
+        public void CerrarConexion()
+        {
+            cliente.Close();
+        }
+
         /// <summary>true si la mesa cierra la conexion</summary>
         public bool Cerrada()
         {

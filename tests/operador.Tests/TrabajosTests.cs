@@ -52,6 +52,17 @@ namespace operador.Tests
         }
 
         [Fact]
+        public void Servidor_que_cierra_la_conexion_y_la_mesa_reconecta()
+        {
+            using (Mesa m = new Mesa())
+            {
+                m.Conectar();
+                m.CerrarConexion();
+                Assert.StartsWith("3|OPE|", m.Aceptar());
+            }
+        }
+
+        [Fact]
         public void Visitante_iniciar_finalizar_con_productos_y_categoria_y_descanso()
         {
             using (Mesa m = new Mesa())
