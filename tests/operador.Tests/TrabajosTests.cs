@@ -244,15 +244,54 @@ namespace operador.Tests
                 Assert.StartsWith("3|OPE|55|", m.Recibe(COD_ENVIADO.INICIO));
                 m.Espera(() => m.p.estadoActual == ESTADO_OPERADOR.TRABAJANDO);
 
+                //el guion lo ejecuta el stand-in de CSCRIPT.EXE, en el PATH como en el README
                 string scripts = Path.Combine((string)m.Campo("appPath"), "Scripts");
-                File.WriteAllText(Path.Combine(scripts, "eco.exe"), "#!/bin/sh\necho \"$@\" > \"$0.txt\"\n");
-                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(scripts, "eco.exe")).WaitForExit();
-                m.Envia(MSG_RECIBIDO.EJECUTA_SCRIPT, "eco.exe|uno|dos");
-                m.Espera(() => File.Exists(Path.Combine(scripts, "eco.exe.txt")));
-                Assert.Equal("uno dos", File.ReadAllText(Path.Combine(scripts, "eco.exe.txt")).Trim());
+                string origen = Path.Combine(scripts, "origen.txt"), destino = Path.Combine(scripts, "destino.txt");
+                File.Delete(destino);
+                File.WriteAllText(origen, "x");
+                File.WriteAllText(Path.Combine(scripts, "prueba.vbs"), "Set fso = CreateObject(\"Scripting.FileSystemObject\")\r\n" +
+                    "if fso.FileExists(\"" + origen + "\") then\r\nfso.MoveFile \"" + origen + "\", \"" + destino + "\"\r\nend if\r\n");
+                string path = Environment.GetEnvironmentVariable("PATH");
+                string cscript = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "operador.Tests"), Path.Combine("stubs", "CSCRIPT"));
+                Environment.SetEnvironmentVariable("PATH", cscript + Path.PathSeparator + path);
+                try
+                {
+                    m.Envia(MSG_RECIBIDO.EJECUTA_SCRIPT, "prueba.vbs|uno|dos");
+                    m.Espera(() => File.Exists(destino) && !File.Exists(origen));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                }
 
                 m.Envia(MSG_RECIBIDO.CIERRE_URGENTE, "silencioso");
                 Assert.True(m.Cerrada());
+            }
+        }
+
+        [Fact]
+        public void Cita_recuperada_y_finalizada_no_se_reanuda_al_reconectar()
+        {
+            File.WriteAllText(Mesa.Recuperacion, "12345678Z|PEREZ LUIS|1|A|A-7|55|_\n");
+            using (Mesa m = new Mesa("numeroMesa=3\nNavegarIntranet=si", true))
+            {
+                m.Conectar();
+                m.Responde(m.Dialogo(), "Yes");
+                m.Recibe(COD_ENVIADO.INICIO);
+                m.Pulsa("btDescanso");
+                m.Recibe(COD_ENVIADO.TRABAJO_A_DESCANSO);
+                m.Espera(() => m.p.estadoActual == ESTADO_OPERADOR.DESCANSANDO);
+
+                //el servidor se reinicia: la mesa informa de NO DISPONIBLE y el servidor lo confirma
+                m.CerrarConexion();
+                Assert.StartsWith("3|OPE|5|", m.Aceptar());
+                m.EnUI(() => m.p.catEstadisticas.completa = false);
+                m.Envia(MSG_RECIBIDO.CONEXION_ACEPTADA, "Ana Ruiz|normal|5|1|Oficina|2||1");
+                m.Envia(MSG_RECIBIDO.REGISTRO_COLAS, Mesa.Cola("A", "1", "0", ""));
+                m.Envia(MSG_RECIBIDO.REGISTRO_COLAS, "FIN_REGISTROS");
+                m.Envia(MSG_RECIBIDO.CATEGORIA_ESTADISTICA, "FIN_REGISTROS");
+                m.Espera(() => m.p.catEstadisticas.completa);
+                Assert.Equal(ESTADO_OPERADOR.DESCANSANDO, m.EnUI(() => m.p.estadoActual));
             }
         }
 

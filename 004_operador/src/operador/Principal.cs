@@ -532,6 +532,7 @@ namespace operador
             {
                 recuperarEstadoCliente();
             }
+            estadoRecuperado = ESTADO_OPERADOR.NO_RECUPERAR;
         }
 
         string mesa = "";

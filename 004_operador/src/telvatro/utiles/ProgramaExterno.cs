@@ -10,7 +10,7 @@ namespace telvatro.utiles
         {
             try
             {
-                Process p = Process.Start(programa, parametros);
+                Process p = Process.Start(new ProcessStartInfo(programa, parametros) { UseShellExecute = false });
                 p.WaitForExit();
             }
             catch (Exception e)
@@ -30,7 +30,7 @@ namespace telvatro.utiles
             string pLow = programa.ToLower();
             if(pLow.EndsWith(".vbs") || pLow.EndsWith("js"))
             {
-                ejecuta("CSCRIPT.EXE", "//nologo " + programa + parametros);
+                ejecuta("CSCRIPT.EXE", "//nologo \"" + programa + "\"" + parametros);
             }
             else if (pLow.EndsWith(".exe"))
             {
