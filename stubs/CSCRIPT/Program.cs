@@ -61,7 +61,7 @@ namespace CSCRIPT
                     {
                         if (buscar(cadenas[1]) != null)
                             throw new IOException("El fichero ya existe: " + cadenas[1]);
-                        File.Move(buscarExistente(cadenas[0]), cadenas[1]);
+                        File.Move(buscarExistente(cadenas[0]), cadenas[1].Replace('\\', '/'));
                     }
                     else if (min.StartsWith("shell.exec "))
                         ejecutar(cadenas[0]);
