@@ -1017,7 +1017,7 @@ namespace InstaladorTELVATRO
         }
 
         /// <summary>
-        /// Grants full control (F) over the Atene* files under pat, recursively through /T, to the
+        /// Grants full control (F) over the Telvatro* files under pat, recursively through /T, to the
         /// computer account, built as domain\machine$ (for example DOMINIO\EQUIPO$). icacls is
         /// started without waiting, so the grant may finish after the caller continues.
         /// </summary>
@@ -1030,7 +1030,7 @@ namespace InstaladorTELVATRO
             Process.Start(new ProcessStartInfo(@"c:\windows\system32\icacls.exe")
             {
                 WorkingDirectory = pat,
-                Arguments = " Atene*.* /T /grant " + domain + "$:(F)"
+                Arguments = " Telvatro*.* /T /grant " + domain + "$:(F)"
             });
 
         }
