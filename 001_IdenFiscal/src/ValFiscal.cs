@@ -11,19 +11,22 @@ namespace IdenFiscal
     {
         public static bool valIden(string fiscal)
         {
+            ServicioRuc.ServiceConsultaRUCClient oLlamaServicio = null;
             try
             {
                 // Verifica la longitud mínima antes de consumir el servicio
                 if (fiscal.Length < 13) return false;
 
-                ServicioRuc.ServiceConsultaRUCClient oLlamaServicio = new ServicioRuc.ServiceConsultaRUCClient();
+                oLlamaServicio = new ServicioRuc.ServiceConsultaRUCClient();
                 // Service faults, timeouts and connection errors end up in the catch below.
                 bool respuesta = oLlamaServicio.ConsultaRUC(fiscal);
+                oLlamaServicio.Close();
                 return respuesta;
             }
             catch (Exception)
             {
                 // Null input also ends here, because reading Length on null throws.
+                if (oLlamaServicio != null) oLlamaServicio.Abort();
                 return false;
             }
         }
