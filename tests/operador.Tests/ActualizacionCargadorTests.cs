@@ -50,7 +50,8 @@ namespace operador.Tests
         }
 
         //el servidor: contesta a cada peticion del cargador; los bytes van en dos partes
-        private TcpListener servidor(long adler)
+        //(lista: la de los archivos del modulo; adlerZip: el que anuncia para el zip)
+        private TcpListener servidor(long adler, string lista, long adlerZip)
         {
             var escucha = new TcpListener(IPAddress.Loopback, 0);
             escucha.Start();
@@ -69,9 +70,13 @@ namespace operador.Tests
                             recibidos.Add(linea);
                             switch (linea.Substring(0, 3))
                             {
-                                case "889": escritor.WriteLine("883"); break;
+                                case "889":
+                                    escritor.WriteLine(linea.EndsWith(".zip") ? "880" + Version : "883" + lista);
+                                    break;
                                 case "883": escritor.WriteLine("880" + Version); break;
-                                case "884": escritor.WriteLine("882" + nuevo.Length + "|" + adler); break;
+                                case "884":
+                                    escritor.WriteLine("882" + nuevo.Length + "|" + (linea.EndsWith(".zip") ? adlerZip : adler));
+                                    break;
                                 case "885":
                                     red.Write(nuevo, 0, 4);
                                     Thread.Sleep(200);
@@ -87,9 +92,9 @@ namespace operador.Tests
         }
 
         //lanza el cargador como Principal.ejecutarCargador; cierra su ventana cuando pide una tecla
-        private DialogResult actualizar(long adler)
+        private DialogResult actualizar(long adler, string lista = "", long adlerZip = Adler)
         {
-            TcpListener escucha = servidor(adler);
+            TcpListener escucha = servidor(adler, lista, adlerZip);
             var conf = new ConfiguracionCargador { ipServidor = "127.0.0.1", ipPort = ((IPEndPoint)escucha.LocalEndpoint).Port };
             using (var cargador = new Cargador(conf, "operador"))
             using (var reloj = new System.Windows.Forms.Timer { Interval = 20000 })
@@ -143,6 +148,22 @@ namespace operador.Tests
             Assert.False(File.Exists("temporal.tmp"));
             Assert.False(File.Exists("ejecutor.vbs"));
             Assert.False(File.Exists("cscript.txt"));
+        }
+
+        [Fact]
+        public void SinElZipEnLaListaOConElZipMaloSeSigueConElPrograma()
+        {
+            //la lista no trae el zip del modulo
+            Assert.Equal(DialogResult.OK, actualizar(Adler, "otro.zip"));
+            Assert.Equal(new[] { "889operador", "883operador.exe", "884operador.exe", "885operador.exe" }, recibidos);
+
+            //el zip llega con el checksum mal: no se procesa y se pide el programa
+            recibidos.Clear();
+            Assert.Equal(DialogResult.OK, actualizar(Adler, "operador.zip", Adler + 1));
+            Assert.Equal(new[] { "889operador", "889operador.zip", "884operador.zip", "885operador.zip",
+                "883operador.exe", "884operador.exe", "885operador.exe" }, recibidos);
+            Assert.Contains("CRC  MAL !!", File.ReadAllText("logConsola.txt"));
+            Assert.Equal(nuevo, File.ReadAllBytes("temporal.tmp"));
         }
     }
 }

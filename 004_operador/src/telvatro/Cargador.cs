@@ -164,6 +164,7 @@ namespace telvatro
                     mm("No se puede localizar el servidor " + conf.nombreServidor);
                     mm("Se cancela la ejecución");
                     mm("Puede cerrar esta ventana");
+                    s.close();
                     return;
                 }
 
@@ -241,6 +242,10 @@ namespace telvatro
                             volcarLogConsola();
                             esperandoParaSalir = true;
                             File.Delete(receptor.fichero);
+                        }
+                        else
+                        {
+                            zipRecibido(false);
                         }
                     }
                 }
@@ -398,6 +403,8 @@ namespace telvatro
                     enviar(MENSAJE_PEDIR_LISTA_ARCHIVOS, nombreZip);
                 }
             }
+            //si el zip no está en la lista se pide el ejecutable
+            if (!recibiendoZIP) zipRecibido(false);
         }
 
         private void preparaRecepcionFichero(string mensaje, Boolean p)
