@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using telvatro;
@@ -136,6 +137,8 @@ namespace operador.Tests
             Assert.Equal("3", p.valor("conservarestado"));
             Assert.True(p.contiene("EjecutarSinDescargar"));
             Assert.Null(p.valor("usuario"));
+            Assert.True(p.contieneNoNulo("u"));
+            Assert.False(p.contieneNoNulo("usuario"));
             Assert.False(p.contiene("passwordIntranet"));
 
             // al reiniciar se quita conservarEstado, y ToString2 deja fuera ejecutarSinDescargar
@@ -143,6 +146,23 @@ namespace operador.Tests
             Assert.False(p.contiene("conservarEstado"));
             Assert.Equal("ejecutarSinDescargar /U= Pepe /usuario ", p.ToString());
             Assert.Equal("/U= Pepe /usuario ", p.ToString2());
+        }
+
+        [Fact]
+        public void MesaCeroSeVuelveAPedirYElIniConservaLosValoresConIgual()
+        {
+            using (Mesa m = new Mesa("numeroMesa=0\nScriptFinalCita=final.vbs /modo=corto\nNavegarIntranet=no"))
+            {
+                //se acepta el 0 que propone el dialogo: la mesa no vale y se pide otra vez
+                m.Responde(m.Dialogo(), "OK");
+                Form f = m.Dialogo();
+                f.Invoke(new Action(() => Mesa.Controles(f).OfType<TextBox>().First().Text = "05"));
+                m.Responde(f, "OK");
+                Assert.StartsWith("5|OPE|0|", m.Aceptar());
+                string[] ini = File.ReadAllLines("ConfiguracionOperador.ini");
+                Assert.Contains("numeroMesa=5", ini);
+                Assert.Contains("ScriptFinalCita=final.vbs /modo=corto", ini);
+            }
         }
     }
 }

@@ -131,12 +131,12 @@ namespace operador
         {
             numeroMesa = mesaOK(valor("numeroMesa", "0").Trim());
 
-            while (numeroMesa == "0" || numeroMesa == "")
+            while (trimCeros(numeroMesa) == "")
             {
                 string num = Interaction.InputBox("Introducir número de puesto", "NUEVA MESA", "0", -1, -1);
                 if (num != null)
                 {
-                    if (mesaOK(num).Length > 0)
+                    if (trimCeros(mesaOK(num)).Length > 0)
                     {
                         num = trimCeros(num);
                         ponValor("numeroMesa", num);

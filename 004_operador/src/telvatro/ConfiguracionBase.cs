@@ -71,9 +71,9 @@ namespace telvatro
 				return;
 			}
 			
-			// Only the first two pieces are used: "a=b=c" yields key "a" and value "b", and a line
+			// Only the first '=' splits: "a=b=c" yields key "a" and value "b=c", and a line
 			// with no '=' yields the key with an empty value.
-			string[] temp = linea.Split('=');
+			string[] temp = linea.Split(new char[] { '=' }, 2);
 			string clave = temp[0].Trim();
 			string valor = "";
 			if (temp.Length > 1)

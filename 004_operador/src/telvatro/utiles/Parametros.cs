@@ -32,7 +32,7 @@ namespace telvatro.utiles
             public Parametro(string s, int pos)
             {
                 paramOriginal = s;
-                string[] parts = s.Split('=');
+                string[] parts = s.Split(new char[] { '=' }, 2);
                 k = parts[0].ToLower();
                 if (k.StartsWith("/") || k.StartsWith("\\"))
                 {
@@ -73,7 +73,7 @@ namespace telvatro.utiles
         public bool contieneNoNulo(string par)
         {
             par = par.ToLower();
-            return args.ContainsKey(par) && args[par]!=null;
+            return args.ContainsKey(par) && args[par].v!=null;
         }
         public string valor(string k)
         {
