@@ -56,8 +56,8 @@ namespace operador.utiles
                 while ((linea = p7z.StandardOutput.ReadLine()) != null)
                     listado.Add(linea);
             }
-            else
-                p7z.WaitForExit();
+            p7z.WaitForExit();
+            p7z.Dispose();
         }
         /// <summary>
         /// Descomprimir fichero Zip

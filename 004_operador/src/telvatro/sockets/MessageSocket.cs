@@ -11,7 +11,7 @@ namespace telvatro.sockets
     {
         private static readonly object bloqueo = new Object();
 
-        public static Decoder decoder = Encoding.Default.GetDecoder();
+        public Decoder decoder = Encoding.Default.GetDecoder();
 
         //Campos programa
         internal Socket socket;
@@ -98,6 +98,7 @@ namespace telvatro.sockets
             }
             catch (SocketException ex)
             {
+                if (socket != null) socket.Close();
                 fireErrorSocket(ex.ErrorCode, ex.Message);
                 return false;
             }

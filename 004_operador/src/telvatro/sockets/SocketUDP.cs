@@ -58,15 +58,19 @@ namespace telvatro.sockets
                 udp.Client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReceiveTimeout,timeOut); // time out
 
 
-                var recibidos = udp.Receive(ref broadcast);
+                //hasta la del servidor buscado; las demás se descartan
+                while (true)
+                {
+                    var recibidos = udp.Receive(ref broadcast);
 				
-				string recibido = ASCII.GetString(recibidos);
-				string [] parte =  recibido.Split(' ');
+					string recibido = ASCII.GetString(recibidos);
+					string [] parte =  recibido.Split(' ');
 				
-				if (parte.Length==3 &&	parte[0]=="ServidorTelvatro"&& nombreServidor == parte[1])					
-				{					
-					return parte[2]; //IP del que ha contestado
-				}
+					if (parte.Length==3 &&	parte[0]=="ServidorTelvatro"&& nombreServidor == parte[1])					
+					{					
+						return parte[2]; //IP del que ha contestado
+					}
+                }
 			}
 			catch (System.Exception)
 			{

@@ -71,7 +71,7 @@ namespace telvatro.utiles
             int i = r.Next(minutos * 120);
 
             i -= minutos * 60;
-            return DateTime.Now.AddSeconds(i);
+            return hora.AddSeconds(i);
 
         }
 

@@ -12,6 +12,7 @@ namespace telvatro.utiles
             {
                 Process p = Process.Start(new ProcessStartInfo(programa, parametros) { UseShellExecute = false });
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (Exception e)
             {
@@ -45,6 +46,7 @@ namespace telvatro.utiles
             p.StartInfo.FileName = programa;
             p.StartInfo.Arguments = args;
             p.Start();
+            p.Dispose();
         }
 
         
