@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -79,6 +80,7 @@ namespace minigestor.Tests
             }
             escribir(404, cola(1, "A", "0", "0"));
             escribir(404, cola(2, "B", "1", "0"));
+            escribir(404, cola(4, "C", "0", "0"));
             escribir(404, cola(3, "E1", "0", "1"));
             escribir(404, "FIN_REGISTROS");
             esperar(() => gestor.colas.completa && gestor.principal.Enabled);
@@ -152,6 +154,8 @@ namespace minigestor.Tests
                     {
                         if (c.Text == boton) { ((Button)c).PerformClick(); return; }
                     }
+                    f.Close(); // no tiene ese boton
+                    return;
                 }
             };
             t.Start();
@@ -161,6 +165,22 @@ namespace minigestor.Tests
         public static T control<T>(Form f, string nombre) where T : Control
         {
             return (T)f.Controls.Find(nombre, true)[0];
+        }
+
+        /// <summary>
+        /// Pulsa y suelta una tecla: cada mensaje va al control que tiene el foco en ese momento
+        /// </summary>
+        public static void teclear(Form f, Keys tecla)
+        {
+            foreach (int msg in new[] { 0x100, 0x101 }) // WM_KEYDOWN, WM_KEYUP
+            {
+                Control c = f.ActiveControl;
+                Message m = Message.Create(c.Handle, msg, (IntPtr)tecla, IntPtr.Zero);
+                if (!c.PreProcessMessage(ref m))
+                {
+                    typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+                }
+            }
         }
 
         /// <summary>

@@ -58,6 +58,35 @@ namespace minigestor.Tests
         }
 
         [Fact]
+        public void LaLetraEligeLaColaYElTiqueEnviadoLaQuita()
+        {
+            using (Servidor s = new Servidor())
+            {
+                s.cargar();
+                Button nuevo = Servidor.control<Button>(s.gestor.principal, "btNuevoTique");
+                nuevo.PerformClick();
+                FormNuevoCandidato f = (FormNuevoCandidato)s.gestor.principal.OwnedForms[0];
+                f.clonarTiquet("#12345678", "GARCIA LUIS");
+                // del nombre a las colas con Enter; la letra C elige la cola C
+                Servidor.control<TextBox>(f, "edNombre").Focus();
+                Servidor.teclear(f, Keys.Return);
+                Servidor.teclear(f, Keys.C);
+                Assert.True(((RadioButton)Servidor.control<Control>(f, "panelColas").Controls[2]).Checked);
+                System.Func<string> titulo = Servidor.contestar("Yes");
+                Servidor.control<Button>(f, "btSolicitarTique").PerformClick();
+                Assert.Equal("NUEVO TIQUE", titulo());
+                Assert.Equal("C", s.leer().Split('|')[4]);
+                // el formulario vuelve sin cola elegida
+                nuevo.PerformClick();
+                f.clonarTiquet("#12345678", "GARCIA LUIS");
+                titulo = Servidor.contestar("OK");
+                Servidor.control<Button>(f, "btSolicitarTique").PerformClick();
+                Assert.Equal("", titulo());
+                Assert.Equal(0, s.sinLeer());
+            }
+        }
+
+        [Fact]
         public void DobleClicRellenaElTiqueConElCandidato()
         {
             using (Servidor s = new Servidor())

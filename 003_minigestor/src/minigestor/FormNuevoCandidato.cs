@@ -170,7 +170,11 @@ namespace minigestor
 
         private void cola_CheckedChanged(object sender, EventArgs e)
         {
-            guardarColaSeleccionada(sender as MiRadioButton);
+            // el boton que se desmarca no deja su cola seleccionada
+            if (((MiRadioButton)sender).Checked)
+            {
+                guardarColaSeleccionada(sender as MiRadioButton);
+            }
         }
 
         private void guardarColaSeleccionada(MiRadioButton botonCola)
@@ -187,8 +191,13 @@ namespace minigestor
 
         private void cola_KeyDown(object sender, KeyEventArgs e)
         {
-            // saltar al cuadro de nombre
-            edNombre.Focus();
+            // la primera cola atiende la tecla arriba: las letras las busca cola_KeyUp
+            if (e.KeyCode == Keys.Up && ((MiRadioButton)sender).interesado)
+            {
+                // saltar al cuadro de nombre
+                edNombre.Focus();
+                e.Handled = true;
+            }
         }
         #endregion
 
