@@ -75,6 +75,8 @@ namespace minigestor.Tests
             Assert.Equal(1, t.recordsCount());
             Assert.True(t.buscar("A").cerrada && t.buscar("A").colaespecial);
             Assert.False(t.buscar("A").nifObligatorio);
+            // la sala de espera es el campo 13: "null" si la cola no tiene
+            Assert.Equal(" ", t.nuevoRegistro("7|G|Cola G|0|0|1|0|0|0|0|300|1|0|null|0|0|0").salaEspera);
         }
 
         [Fact]
@@ -138,6 +140,24 @@ namespace minigestor.Tests
                 Assert.Equal(r == origen ? "P" : "X", r.estado);
                 Assert.Equal(r == origen ? "A-4" : " ", r.numeroTicket);
             }
+        }
+
+        [Fact]
+        public void RecargarVinculadosSinLasBorradas()
+        {
+            // las vinculadas son copias; la fuente ha perdido la 2
+            TablaCandidatos fuente = new TablaCandidatos(), copia = new TablaCandidatos();
+            TablaCandidatosVinculados v = new TablaCandidatosVinculados(null);
+            for (int id = 1; id <= 3; id++)
+            {
+                fuente.nuevoRegistro(Servidor.candidato(id, "1", " ", "", "A", "10:0" + id + ":00"));
+                v.add(copia.nuevoRegistro(Servidor.candidato(id, "1", " ", "", "A", "10:0" + id + ":00")));
+            }
+            fuente.borrarId(2);
+            v.recargarDatosVinculados(fuente);
+            Assert.Equal(2, v.Count);
+            Assert.Same(fuente.buscarId(1), v.tabla[0]);
+            Assert.Same(fuente.buscarId(3), v.tabla[1]);
         }
 
         [Fact]

@@ -46,7 +46,7 @@ namespace minigestor.datos
                 this.activa = trozos[5] == "1" ? true : false;
                 this.citaPrevia = trozos[7] == "1" ? true : false;
                 this.cerrada = trozos[8] == "1" ? true : false;
-                if (trozos[11] == "null")
+                if (trozos[13] == "null")
                 {
                     this.salaEspera = " ";
                 }

@@ -177,6 +177,7 @@ namespace minigestor.datos
         /// <summary>
         /// Swaps each member for the record fuente finds by the same Id, keeping the current order.
         /// The ids are copied first because vaciar empties tabla. ordena is not called afterwards.
+        /// Members fuente no longer has are dropped.
         /// </summary>
         public void recargarDatosVinculados(TablaCandidatos fuente)
         {
@@ -188,7 +189,11 @@ namespace minigestor.datos
             this.vaciar();
             for (int i = 0; i < ids.Length; i++)
             {
-                tabla.Add(fuente.buscarId(ids[i]));
+                RegistroCandidatos r = fuente.buscarId(ids[i]);
+                if (r != null)
+                {
+                    tabla.Add(r);
+                }
             }
         }
 
