@@ -86,6 +86,7 @@ namespace minigestor
             }
             else
             {
+                udp.close();
                 return false;
             }
             udp.close();

@@ -79,7 +79,10 @@ namespace minigestor
                     }
                 }
                 // la primera atiende la tecla arriba
-                ((MiRadioButton)panelColas.Controls[0]).interesado = true;
+                if (dicNormales.Count > 0)
+                {
+                    ((MiRadioButton)panelColas.Controls[0]).interesado = true;
+                }
                 // no hay colas especiales, se desactiva esa pestaña
                 if (dicEspeciales.Count == 0)
                 {
@@ -417,7 +420,7 @@ namespace minigestor
 
             if (nombre.Length > 39)
             {
-                nombre = nombre.Substring(0, 38);
+                nombre = nombre.Substring(0, 39);
             }
             return true;
         }

@@ -92,8 +92,9 @@ namespace minigestor
 
                 comunicaciones.enviar(COD_ENVIADO.ENVIAR_TABLA_CANDIDATOS, "xx");
             }
-            catch
+            catch (Exception e)
             {
+                LogExcepcion.guardar("Error en conexionAceptada", e);
             }
         }
 
@@ -207,8 +208,9 @@ namespace minigestor
                     cambiaEstadoCandidato(parametros[2]);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                LogExcepcion.guardar("Error en cambioEstadoMesa", e);
             }
         }
 
@@ -230,6 +232,7 @@ namespace minigestor
             p.StartInfo.FileName = "CMD";
             p.StartInfo.Arguments = "/C " + comando + " " + valor;
             p.Start();
+            p.Dispose();
 
         }
 

@@ -50,7 +50,7 @@ namespace telvatro
         data.Add(d);
         return;
       }
-      string[] aDatos = linea.Split('=');
+      string[] aDatos = linea.Split(new char[] { '=' }, 2);
       string cKey = aDatos[0].Trim();
       string cValor = "";
       if (aDatos.Length > 1)

@@ -388,7 +388,7 @@ namespace minigestor.datos
         internal void leerRegistroCompleto(String s)
         {
             string[] campos = s.Split('|');
-            if (campos.Length < 19)
+            if (campos.Length < 21)
             {
                 throw new Exception("Error en registro seriado: pocos campos (" + campos.Length + ")");
             }
@@ -492,7 +492,7 @@ namespace minigestor.datos
             if (p.Trim() == "")
                 return "";
             componentes = p.Split('-');
-            if (componentes.Length < 2)
+            if (componentes.Length < 2 || componentes[1].Length == 0 || componentes[1].Length > 3)
                 return p;
             r = componentes[0] + "-" + ceros.Substring(0, 3 - componentes[1].Length) + componentes[1];
             return r;

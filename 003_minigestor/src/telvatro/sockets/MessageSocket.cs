@@ -87,11 +87,13 @@ namespace telvatro.sockets
       }
       catch (SocketException e)
       {
+        if (socket != null) socket.Close();
         fireErrorSocket(e.ErrorCode, e.Message);
         return false;
       }
       catch (Exception)
       {
+        if (socket != null) socket.Close();
         return false;
       }
     }
@@ -127,7 +129,7 @@ namespace telvatro.sockets
       }
     }
 
-  public static Decoder decoder = Encoding.Default.GetDecoder();
+  public Decoder decoder = Encoding.Default.GetDecoder();
   public void OnDataReceived(IAsyncResult asyn)
   {
     try

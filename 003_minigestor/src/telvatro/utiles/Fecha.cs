@@ -90,13 +90,13 @@ namespace telvatro.utiles
 
         public static DateTime ajusteAleatorioHora(DateTime hora, int minutos)
         {
-            // Returns now moved by a random offset in [-minutos*60, minutos*60) seconds. For
+            // Returns hora moved by a random offset in [-minutos*60, minutos*60) seconds. For
             // minutos 5, Next(600) gives 0..599, and subtracting 300 gives -300..299. Seeding from
             // TickCount means two calls within the same tick return the same offset.
             Random ran = new Random(Environment.TickCount);
             int segs = ran.Next(minutos * 120);
             segs -= (minutos * 60);
-            return DateTime.Now.AddSeconds(segs);
+            return hora.AddSeconds(segs);
         }
 
         internal static string formatoHoraDMA(DateTime fecha)

@@ -75,7 +75,7 @@ namespace telvatro.utiles
         public bool contieneNoNulo(string par)
         {
             par = par.ToLower();
-            return args.ContainsKey(par) && (args[par] != null);
+            return args.ContainsKey(par) && (args[par].v != null);
         }
 
         /// <summary>

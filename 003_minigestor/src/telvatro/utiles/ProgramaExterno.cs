@@ -19,6 +19,7 @@ namespace telvatro.utiles
                 Process p;
                 p = Process.Start(programa, parametros);
                 p.WaitForExit();
+                p.Dispose();
             }
             catch(Exception e){
                 LogExcepcion.guardar("Error en ProcesoExterno.ejecuta:", e);
@@ -55,6 +56,7 @@ namespace telvatro.utiles
             p.StartInfo.FileName = programa;
             p.StartInfo.Arguments = args;
             p.Start();
+            p.Dispose();
         }
 
     }
