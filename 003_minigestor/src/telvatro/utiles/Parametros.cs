@@ -21,9 +21,9 @@ namespace telvatro.utiles
             public Parametro(string s, int pos)
             {
                 paramOriginal = s;
-                // Only the piece after the first '=' becomes the value, so "a=b=c" yields v "b".
+                // Everything after the first '=' becomes the value, so "a=b=c" yields v "b=c".
                 // For example, "/Cola=AB" gives k "cola", v "AB" and barrado true.
-                string[] arr = s.Split('=');
+                string[] arr = s.Split(new char[] { '=' }, 2);
                 k = arr[0].ToLower();
                 if (k.StartsWith("/") || k.StartsWith("\\"))
                 {
