@@ -56,29 +56,32 @@ namespace InstaladorTELVATRO
         #endregion
         #region instalaMotor
         /// <summary>
-        /// The resource text goes to ConfiguracionSQL08.ini in the current directory. Any earlier
-        /// copy is deleted first so AppendAllText doesn't add to old content. File.Copy then reads
-        /// the file from the executable's folder, so both paths name one file when the current
-        /// directory is that folder.
+        /// The resource text goes to ConfiguracionSQL08.ini in the executable's folder, named by its
+        /// full path because the file dialog may have made setup's folder the current directory.
+        /// Any earlier copy is deleted first so AppendAllText doesn't add to old content. File.Copy
+        /// then places it beside setup, unless setup is in that same folder.
         /// </summary>
         private void instalaMotor(string fichero, string patFicheroexe)//juntar ficheros para la instalacion del motor
         {
             #region ficheros
             string direc = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
             direc = direc + "\\ConfiguracionSQL08.ini";
-            if (File.Exists("ConfiguracionSQL08.ini"))
-                File.Delete("ConfiguracionSQL08.ini");
-            File.AppendAllText("ConfiguracionSQL08.ini", InstaladorTELVATRO.Properties.Resources.ConfiguracionSQL08);
-            if (!File.Exists("ConfiguracionSQL08.ini"))
+            if (File.Exists(direc))
+                File.Delete(direc);
+            File.AppendAllText(direc, InstaladorTELVATRO.Properties.Resources.ConfiguracionSQL08);
+            if (!File.Exists(direc))
             {
-                MessageBox.Show(" No se ha encontrado el fichero ConfiguracionSQL08.ini en el dierectorio Actual");
+                MessageBox.Show(" No se ha encontrado el fichero ConfiguracionSQL08.ini en el dierectorio del programa");
                 return;
             }
             // An existing file beside setup is removed first, because File.Copy without overwrite
-            // throws when the target exists.
-            if (File.Exists(patFicheroexe + "\\ConfiguracionSQL08.ini"))
-                File.Delete(patFicheroexe + "\\ConfiguracionSQL08.ini");
-            File.Copy(direc, patFicheroexe + "\\ConfiguracionSQL08.ini");
+            // throws when the target exists; setup in the executable's folder already has the file.
+            if (String.Compare(Path.GetDirectoryName(fichero), Path.GetDirectoryName(direc), true) != 0)
+            {
+                if (File.Exists(patFicheroexe + "\\ConfiguracionSQL08.ini"))
+                    File.Delete(patFicheroexe + "\\ConfiguracionSQL08.ini");
+                File.Copy(direc, patFicheroexe + "\\ConfiguracionSQL08.ini");
+            }
             #endregion
             // /qs runs setup with a progress display and no prompts. The relative file name is
             // resolved against setup's folder, which ExecuteCommand sets as the working directory.
