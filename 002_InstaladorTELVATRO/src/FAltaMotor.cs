@@ -2,7 +2,7 @@
  * Launches the database engine's setup program unattended, with a configuration file taken from
  * the application's resources. On construction, buscarSql asks WMI whether a SQLBrowser service
  * exists and, if so, disables the install button. Choosing the setup .exe writes the embedded
- * configuration out, places a copy beside the .exe, and starts setup through cmd with /qs and that
+ * configuration out, places a copy beside the .exe, and starts setup directly with /qs and that
  * file. The application then closes so it can be rerun once setup finishes. A second button opens
  * the installation manual PDF kept next to the executable.
  */
@@ -90,13 +90,14 @@ namespace InstaladorTELVATRO
             if (instaladoBrowser)
                 MessageBox.Show("SQLServer ya instalado. Hay que desinstalarlo previamente.");
             else
-                ExecuteCommand(fiEx, patFicheroexe, opciones);
+                ExecuteCommand(fichero, patFicheroexe, opciones);
         }
         #endregion
         #region ExecuteCommand
         /// <summary>
-        /// Starts cmd /c with the setup command in its folder and does not wait. The message and
-        /// Application.Exit then end this program while setup keeps running.
+        /// Starts the setup executable in its folder with the options as its arguments, so a path
+        /// with spaces stays whole, and does not wait. The message and Application.Exit then end
+        /// this program while setup keeps running.
         /// </summary>
         private void ExecuteCommand(string _Command, string direcTraba, string opciones)
         {
@@ -107,8 +108,8 @@ namespace InstaladorTELVATRO
             startInfo.UseShellExecute = false;
             startInfo.WorkingDirectory = direcTraba;
             startInfo.Verb = "runas";
-            startInfo.FileName = "cmd.exe";
-            startInfo.Arguments = "/c " + _Command;
+            startInfo.FileName = _Command;
+            startInfo.Arguments = opciones;
             startInfo.UseShellExecute = false;
             startInfo.CreateNoWindow = true;
             startInfo.RedirectStandardOutput = true;
