@@ -609,13 +609,15 @@ namespace InstaladorTELVATRO
             FTablas t = new FTablas(this.nuevaPass);
             t.ShowDialog();
             string nueva = t.nuevabd;
+            // FTablas offers the databases the instance already has; the name may be one of them.
+            bool existe = ((ComboBox)t.Controls["cBases"]).FindStringExact(nueva) >= 0;
             t.Dispose();
             // A name shorter than three characters, including an empty one from a cancelled
             // dialog, stops the handler with nothing changed.
             if (nueva .Length <3) return;
-            // The warning appears only when <name>.mdf already exists in master's data folder; the
-            // drop below runs either way.
-            if (File.Exists(pathTablasg + nueva + ".mdf"))
+            // The warning appears when the database already exists, whatever folder its files are
+            // in, or when <name>.mdf already exists in master's data folder.
+            if (existe || File.Exists(pathTablasg + nueva + ".mdf"))
             {
                 if (MessageBox.Show("Si continua se borraran todos los datos de TELVATRO de la Base de datos\n" +
                     nueva + " \nContinuar ?", "Advertencia", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != System.Windows.Forms.DialogResult.Yes) return;
