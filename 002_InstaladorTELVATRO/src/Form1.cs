@@ -499,12 +499,12 @@ namespace InstaladorTELVATRO
                     MessageBox.Show(" No se ha encontrado el fichero ConfiguracionSQL08.ini en el dierectorio Actual");
                     return;
                 }          
-                    // Setup receives an absolute path built from the executable's folder, while
-                    // the file itself was written to the current directory; the two must be the
-                    // same folder.
+                    // Setup receives an absolute path built from the executable's folder, quoted so
+                    // cmd keeps a path with spaces whole, while the file itself was written to the
+                    // current directory; the two must be the same folder.
                     string actpath = Path.GetDirectoryName(Application.ExecutablePath);
                     actpath = actpath + "\\ConfiguracionSQL08.ini";
-                    string comando = "SQLEXPR_x86_ESN.exe /qs /ConfigurationFile=" + actpath;
+                    string comando = "SQLEXPR_x86_ESN.exe /qs /ConfigurationFile=\"" + actpath + "\"";
                 // Refuses to install over an existing SQL Server, which it detects by the SQL
                 // Browser service, after the configuration file has already been written.
                 if (instaladoBrowser)
@@ -531,7 +531,7 @@ namespace InstaladorTELVATRO
             }
             string actpath = Path.GetDirectoryName(Application.ExecutablePath);
             actpath = actpath + "\\ConfiguracionSQL08.ini";
-            string comando = "SQLEXPR_x64_ESN.exe /qs /ConfigurationFile=" + actpath;
+            string comando = "SQLEXPR_x64_ESN.exe /qs /ConfigurationFile=\"" + actpath + "\"";
                 if (instaladoBrowser) {
                     MessageBox.Show("SQLServer ya instalado. Hay que desinstalarlo previamente.");
                     return;
