@@ -412,7 +412,7 @@ namespace InstaladorTELVATRO
             string RtFrmVer = RuntimeEnvironment.GetRuntimeDirectory();
 
             string winDir = Path.GetFullPath("%WINDIR%");
-            FileVersionInfo msiexec = FileVersionInfo.GetVersionInfo(@"C:\Windows\System32\msiexec.exe");
+            FileVersionInfo msiexec = FileVersionInfo.GetVersionInfo(Path.Combine(Environment.SystemDirectory, "msiexec.exe"));
             string version = msiexec.FileVersion;
             string MsiExec = System.Environment.GetEnvironmentVariable("windir");
             this.richTextBox1.AppendText("Vesion del W.Instaler " + version + "\n");
@@ -1029,7 +1029,7 @@ namespace InstaladorTELVATRO
 
             string folderpath = pat + @"\ateneo*.* /grant " + domain + "$:(F)";
 
-            Process.Start(new ProcessStartInfo(@"c:\windows\system32\icacls.exe")
+            Process.Start(new ProcessStartInfo(Path.Combine(Environment.SystemDirectory, "icacls.exe"))
             {
                 WorkingDirectory = pat,
                 Arguments = " Telvatro*.* /T /grant " + domain + "$:(F)"
