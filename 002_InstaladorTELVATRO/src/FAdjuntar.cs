@@ -208,6 +208,9 @@ namespace InstaladorTELVATRO
                 #region control error
                 catch (Exception ex)
                 {
+                    label1.Text = "No se pudo comprobar";
+                    lMensa.Text = "Proceso finalizado error";
+                    MessageBox.Show(ex.Message, "Error en adjuntar");
                 }
                 #endregion
             }
