@@ -157,7 +157,7 @@ namespace InstaladorTELVATRO
                 Application.DoEvents();
                 // The service is stopped before permissions are granted again and started
                 // afterwards. Each loop polls every 2 seconds with Refresh because Status is
-                // cached, and each waits with no time limit.
+                // cached; the start wait also ends if the service stops again.
                 serviceController1.Stop();//parar el sevicio
                 while (serviceController1.Status.ToString() != "Stopped")
                 {
@@ -170,7 +170,8 @@ namespace InstaladorTELVATRO
                 lMensa.Text = "Actualizando permisos";
                 Application.DoEvents();
                 serviceController1.Start();
-                while (serviceController1.Status.ToString() != "Running")
+                serviceController1.Refresh();
+                while (serviceController1.Status.ToString() != "Running" && serviceController1.Status.ToString() != "Stopped")
                 {
                     Thread.Sleep(2000);
                     serviceController1.Refresh();

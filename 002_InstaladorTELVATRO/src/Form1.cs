@@ -384,14 +384,14 @@ namespace InstaladorTELVATRO
         }
 
         /// <summary>
-        /// Reports a pending reboot when the Session Manager entry can be opened as a registry key;
-        /// only the log text and the return value reflect the result.
+        /// Reports a pending reboot when the Session Manager key holds the PendingFileRenameOperations
+        /// value; only the log text and the return value reflect the result.
         /// </summary>
         private bool comprobarReinicio()
         {
             this.reinicio = false;
-            RegistryKey sesion = Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Control\Session Manager\PendingFileRenameOperations");
-            if (sesion == null)
+            RegistryKey sesion = Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Control\Session Manager");
+            if (sesion == null || sesion.GetValue("PendingFileRenameOperations") == null)
             {
                 this.reinicio = false;
                 this.richTextBox1.AppendText("Windows No necesita reinicio\n");
@@ -852,10 +852,9 @@ namespace InstaladorTELVATRO
                     DataRow drc = dt.Rows[0];
                     this.pathTablas = drc["Filename"].ToString();
                     string nn = drc["Name"].ToString();
-                    // Cuts the file name, taken as the database name plus four characters for
-                    // ".mdf": "C:\Data\Telvatro.mdf" with name "Telvatro" drops 10 characters and
-                    // leaves "C:\Data\".
-                    this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.Length - nn.Length-4);
+                    // Cuts the file name after the last backslash, whatever its name:
+                    // "C:\Data\Telvatro.mdf" leaves "C:\Data\".
+                    this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.LastIndexOf('\\') + 1);
                     richTextBox1.AppendText("Base Datos en " + drc["Filename"].ToString() + "\n");
                     label1.Text = drc["Filename"].ToString();
                     return;
@@ -866,7 +865,7 @@ namespace InstaladorTELVATRO
                 DataRow drc1 = dt.Rows[0];
                 this.pathTablas = drc1["Filename"].ToString();
                 string nn1 = drc1["Name"].ToString();
-                this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.Length - nn1.Length - 4);
+                this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.LastIndexOf('\\') + 1);
 
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -921,8 +920,8 @@ namespace InstaladorTELVATRO
                     DataRow drc = dt.Rows[0];
                     this.pathTablasg = drc["Filename"].ToString();
                     string nn = drc["Name"].ToString();
-                    // Same cut as bdTelvatroFichero: "...\DATA\master.mdf" minus 6 + 4 characters
-                    // leaves "...\DATA\".
+                    // Cuts the name plus four characters for ".mdf": "...\DATA\master.mdf" minus
+                    // 6 + 4 characters leaves "...\DATA\".
                     this.pathTablasg = this.pathTablasg.Substring(0, this.pathTablasg.Length - nn.Length - 4);
                 }
                
@@ -981,7 +980,7 @@ namespace InstaladorTELVATRO
       
         /// <summary>
         /// Opens FormRed with the current database folder and the sa password to move the files;
-        /// any exception, including a failed password lookup, is swallowed.
+        /// any exception is shown, and a failed password lookup just returns.
         /// </summary>
         private void moverAred()
         {
@@ -993,6 +992,7 @@ namespace InstaladorTELVATRO
                 f.Dispose();
             } catch (Exception ex)
             {
+                MessageBox.Show(ex.ToString());
             }
           
 
