@@ -211,8 +211,9 @@ namespace InstaladorTELVATRO
             instaladoBrowser = false;
             try//compruebo si ya esta instalado SQL BROWSER si lo esta continuo
             {
-                ManagementObjectSearcher query = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service WHERE Name = 'SQLBrowser'");
-                foreach (ManagementObject drive in query.Get())
+                using (ManagementObjectSearcher query = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service WHERE Name = 'SQLBrowser'"))
+                using (ManagementObjectCollection lista = query.Get())
+                foreach (ManagementObject drive in lista)
                 {
                     string direcSql = drive["PathName"].ToString();
                     string buscar = "Microsoft SQL Server";
