@@ -121,6 +121,71 @@ namespace operador.Tests
         }
 
         [Fact]
+        public void Citas_vinculadas_pendientes_con_siguiente_y_no_disponible()
+        {
+            using (Mesa m = new Mesa())
+            {
+                m.Conectar();
+                m.Visitante();
+                m.Envia(MSG_RECIBIDO.NUEVO_CONTRIBUYENTEVINCULADO, "11111111H|GARCIA ANA|3|A|A-8|56|_");
+                m.Envia(MSG_RECIBIDO.NUEVO_CONTRIBUYENTEVINCULADO, "22222222J|GARCIA EVA|3|A|A-9|57|_");
+                m.Espera(() => File.ReadAllLines(Mesa.Recuperacion).Length == 3);
+                m.Pulsa("btIniciar");
+                m.Recibe(COD_ENVIADO.INICIO);
+                DataGridView grid = (DataGridView)m.Campo("grid");
+                m.Llama("grid_CellClick", grid, new DataGridViewCellEventArgs(2, 0));
+                Assert.StartsWith("3|OPE|56|", m.Recibe(COD_ENVIADO.INICIO));
+                Assert.Equal(1, m.EnUI(() => grid.Rows.Count));
+
+                //SI: sigue atendiendo las pendientes; NO: las deja y pasa a no disponible
+                m.Pulsa("btDescanso");
+                m.Responde(m.Dialogo(), "Yes");
+                Assert.Equal(ESTADO_OPERADOR.TRABAJANDO, m.EnUI(() => m.p.estadoActual));
+                Assert.True((bool)m.Llama("quedanEnLista"));
+                m.Pulsa("btDescanso");
+                m.Responde(m.Dialogo(), "No");
+                Assert.StartsWith("3|OPE|56|", m.Recibe(COD_ENVIADO.TRABAJO_A_TRABAJO));
+                m.Recibe(COD_ENVIADO.LIBRE_A_DESCANSO);
+                m.Espera(() => m.p.estadoActual == ESTADO_OPERADOR.DESCANSANDO && !m.p.quedanEnLista());
+            }
+        }
+
+        [Fact]
+        public void Inicio_sin_poder_escribir_los_datos_y_cancelar_el_reenvio_a_la_segunda_cita()
+        {
+            using (Mesa m = new Mesa())
+            {
+                m.Conectar();
+                m.Visitante();
+                m.Envia(MSG_RECIBIDO.MENSAJE_RECIBIDO_MASCITAS, "77|B");
+                m.Espera(() => (string)m.Campo("idReenvio") == "77");
+                //una carpeta con el nombre del fichero: acceso denegado al escribirlo
+                string datos = Path.Combine((string)m.Campo("appPath"), "DatosCita.txt");
+                File.Delete(datos);
+                Directory.CreateDirectory(datos);
+                try
+                {
+                    m.Pulsa("btIniciar");
+                    m.Responde(m.Dialogo(), "OK");
+                    Assert.StartsWith("3|OPE|55|", m.Recibe(COD_ENVIADO.INICIO));
+                }
+                finally
+                {
+                    Directory.Delete(datos);
+                }
+                m.Responde(m.Dialogo(), "OK");
+
+                //Cancelar no finaliza la cita y la pregunta vuelve al pulsar de nuevo
+                m.Pulsa("btFinalizar");
+                m.Responde(m.Dialogo(), "Cancel");
+                Assert.Equal(ESTADO_OPERADOR.TRABAJANDO, m.EnUI(() => m.p.estadoActual));
+                m.Pulsa("btFinalizar");
+                m.Responde(m.Dialogo(), "No");
+                Assert.EndsWith("|1|A-7|A", m.Recibe(COD_ENVIADO.TRABAJO_A_LIBRE));
+            }
+        }
+
+        [Fact]
         public void Reenvio_a_otra_cola_y_mesa_con_hueco_y_sala_de_espera()
         {
             using (Mesa m = new Mesa())
@@ -266,6 +331,7 @@ namespace operador.Tests
 
                 m.Envia(MSG_RECIBIDO.CIERRE_URGENTE, "silencioso");
                 Assert.True(m.Cerrada());
+                Assert.True(((System.Threading.Thread)m.Campo("hiloStayAlive")).Join(5000), "sigue el hilo ALIVE");
             }
         }
 

@@ -871,6 +871,7 @@ namespace operador
         private void ponerModoVinculado()
         {
             cambiarFinalizar(false);
+            grid.Rows.Clear();
             foreach (string msg in lista)
             {
                 string[] datos = msg.Split('|');
@@ -1270,6 +1271,7 @@ namespace operador
                 MessageBoxButtons.YesNoCancel,
                 MessageBoxIcon.Question,
                 MessageBoxDefaultButton.Button2);
+            if (respuesta == DialogResult.Cancel) return true;
             if (respuesta == DialogResult.Yes)
             {
                 comm.enviar(COD_ENVIADO.SOLICITAR_ESTADO_COLAS);
@@ -1462,10 +1464,10 @@ namespace operador
                     "CITAS PENDIENTES", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                 if (res == DialogResult.Yes || res == DialogResult.Cancel)//si no incluyo Cancel se puede pasar a trabajar e iniciar la cita del cliente en viscurso
                 {
-                    return true;
+                    return false;
                 }
             }
-            return false;
+            return true;
         }
 
         private void eliminarFicheroEstadoCliente()
@@ -1564,7 +1566,7 @@ namespace operador
                     sw.WriteLine("NombreOficina=" + conf.nombreOficina);
                 }
             }
-            catch (System.IO.IOException) {
+            catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException) {
                 MessageBox.Show("No se pudo escribir en "+ruta+"\n¡ No se podrá emitir documentos !");
             }
 	    }
