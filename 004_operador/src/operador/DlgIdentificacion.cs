@@ -74,11 +74,11 @@ namespace operador
 			{
 				nombre = " ";
 			}
-			// A name of 40 characters is cut to its first 38, while a 39-character name is kept
+			// A name of 40 characters is cut to its first 39, while a 39-character name is kept
 			// whole.
 			if (nombre.Length > 39)
 			{
-				nombre = nombre.Substring(0, 38);
+				nombre = nombre.Substring(0, 39);
 			}
 			nif = edNif.Text.Trim();
 			// Setting DialogResult on a modal form closes it.

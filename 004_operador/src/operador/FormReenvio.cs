@@ -154,6 +154,7 @@ namespace operador
 
 			dlg.ShowDialog(this);
 			mesa = dlg.mesa;
+			dlg.Dispose();
 			if (mesa != "")
 			{
 				lbMesa.Text = "Envío a Mesa " + mesa;

@@ -659,7 +659,7 @@ namespace operador
         /// <returns></returns>
         private bool esFicheroDeRecuperacionDeHoy()
         {
-            return System.IO.File.GetLastWriteTime(ficheroRecuperacion).DayOfYear == DateTime.Now.DayOfYear;
+            return System.IO.File.GetLastWriteTime(ficheroRecuperacion).Date == DateTime.Today;
 
         }
 
@@ -1095,7 +1095,7 @@ namespace operador
                 }
 
                 sr.Close();
-                if (sb.Length<130) return;
+                if (sb.Length>=130)
                 comm.enviar(COD_ENVIADO.ENVIO_NOTA,cliente.Id,sb.ToString());
                 }
                 catch (Exception ex)
@@ -1217,7 +1217,7 @@ namespace operador
             try
             {
                 this.traerAlFrente();
-                if (!modoSinGestor && !usarAutoEnvioColaCero)
+                if (!modoSinGestor && !usarAutoEnvioColaCero && (cliente == null || cliente.gestor != conf.operador))
                 {
                     comm.enviarCambioEstado(COD_ENVIADO.LIBRE_A_INICIO, idCliente());
                 }
@@ -1686,6 +1686,7 @@ namespace operador
                 DlgEstadoColas dlg = new DlgEstadoColas();
                 dlg.cargar(msg);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception ex)
             {
