@@ -86,7 +86,6 @@ namespace InstaladorTELVATRO
             // /qs runs setup with a progress display and no prompts. The relative file name is
             // resolved against setup's folder, which ExecuteCommand sets as the working directory.
             string opciones = " /qs /ConfigurationFile=ConfiguracionSQL08.ini";
-            string fiEx = fichero+opciones ;
             if (instaladoBrowser)
                 MessageBox.Show("SQLServer ya instalado. Hay que desinstalarlo previamente.");
             else
