@@ -432,8 +432,9 @@ namespace operador
                 if (!Directory.Exists(carpetaScripts)){
                     Directory.CreateDirectory(carpetaScripts);}
             }
-            catch (Exception) { 
+            catch (Exception ex) { 
                 //alguna operacion de acceso
+                MessageBox.Show("No se pudieron crear las carpetas de trabajo en "+appPath+"\n"+ex.Message);
             }
         
         
