@@ -851,7 +851,6 @@ namespace InstaladorTELVATRO
                 {
                     DataRow drc = dt.Rows[0];
                     this.pathTablas = drc["Filename"].ToString();
-                    string nn = drc["Name"].ToString();
                     // Cuts the file name after the last backslash, whatever its name:
                     // "C:\Data\Telvatro.mdf" leaves "C:\Data\".
                     this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.LastIndexOf('\\') + 1);
@@ -864,7 +863,6 @@ namespace InstaladorTELVATRO
                 label1.Text = "Encontradas " + dt.Rows.Count + " Bases de datos";
                 DataRow drc1 = dt.Rows[0];
                 this.pathTablas = drc1["Filename"].ToString();
-                string nn1 = drc1["Name"].ToString();
                 this.pathTablas = this.pathTablas.Substring(0, this.pathTablas.LastIndexOf('\\') + 1);
 
                 foreach (DataRow dr in dt.Rows)
