@@ -228,10 +228,10 @@ namespace InstaladorTELVATRO
         {
             string usuariologin = System.Environment.UserDomainName;
             usuariologin = usuariologin + "\\" + System.Environment.MachineName;
-            ProcessStartInfo i = new ProcessStartInfo("icacls.exe");
-            i.WorkingDirectory = pat;
-            i.Arguments = "\"" + nombref + "*.*\" /T" + " /grant \"" + usuariologin + "$:(F)\"";
-            Process j = Process.Start(i);
+            ProcessStartInfo startinfo = new ProcessStartInfo("icacls.exe");
+            startinfo.WorkingDirectory = pat;
+            startinfo.Arguments = "\"" + nombref + "*.*\" /T" + " /grant \"" + usuariologin + "$:(F)\"";
+            Process j = Process.Start(startinfo);
         }
         #endregion
         #region ExecuteCommand
