@@ -231,7 +231,7 @@ namespace InstaladorTELVATRO
             ProcessStartInfo startinfo = new ProcessStartInfo("icacls.exe");
             startinfo.WorkingDirectory = pat;
             startinfo.Arguments = "\"" + nombref + "*.*\" /T" + " /grant \"" + usuariologin + "$:(F)\"";
-            Process j = Process.Start(startinfo);
+            Process.Start(startinfo);
         }
         #endregion
         #region ExecuteCommand
