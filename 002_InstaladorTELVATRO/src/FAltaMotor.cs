@@ -212,9 +212,9 @@ namespace InstaladorTELVATRO
             {
                 using (ManagementObjectSearcher query = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service WHERE Name = 'SQLBrowser'"))
                 using (ManagementObjectCollection lista = query.Get())
-                foreach (ManagementObject drive in lista)
+                foreach (ManagementObject servicio in lista)
                 {
-                    string direcSql = drive["PathName"].ToString();
+                    string direcSql = servicio["PathName"].ToString();
                     string buscar = "Microsoft SQL Server";
                     // Quotes are removed so the path can be cut just past "Microsoft SQL Server"
                     // plus one character. For example, C:\Program Files\Microsoft SQL
@@ -223,7 +223,7 @@ namespace InstaladorTELVATRO
                     direcSql = direcSql.Replace('"', ' ').Trim();
                    int ultimaBarra= direcSql.LastIndexOf("Microsoft SQL Server");
                    direcSql = direcSql.Substring(0, ultimaBarra + buscar.Length + 1);
-                   if (drive["Started"].ToString() == "True")
+                   if (servicio["Started"].ToString() == "True")
                        instaladoBrowser = true;
                    // The flag is set whenever the service exists, whatever the Started check
                    // found.
