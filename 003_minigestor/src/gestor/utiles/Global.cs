@@ -39,7 +39,7 @@ namespace gestor.utiles
             }
             catch
             {
-                return Fecha.fechaVacia; ;
+                return Fecha.fechaVacia;
             }
         }
 
