@@ -182,9 +182,7 @@ namespace minigestor
                 MessageBox.Show("Numero de mesa erroneo");
                 return;
             }
-            String id = r.Id.ToString();
-            
-            comunicaciones.enviar(COD_ENVIADO.ENVIO_MANUAL_A_MESA, id ?? "" , conf.mesa);
+            comunicaciones.enviar(COD_ENVIADO.ENVIO_MANUAL_A_MESA, r.Id.ToString(), conf.mesa);
         }
 
         internal void cambiaEstadoCandidato(string msj)

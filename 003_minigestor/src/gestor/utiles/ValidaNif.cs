@@ -7,8 +7,6 @@ namespace gestor.utiles
         {
             try
             {
-                bool resultado;
-
                 if (nifEntra == null || nifEntra.Length == 0)
                 {
                     return false;
@@ -17,8 +15,7 @@ namespace gestor.utiles
                 {
                     return true;
                 }
-                resultado = IdenFiscal.ValFiscal.valIden(nifEntra);
-                return resultado;
+                return IdenFiscal.ValFiscal.valIden(nifEntra);
             }
             catch
             {

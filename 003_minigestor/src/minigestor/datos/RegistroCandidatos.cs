@@ -487,15 +487,13 @@ namespace minigestor.datos
         private string creaFalsoTicket(string p)
         {
             string[] componentes;
-            string r;
 
             if (p.Trim() == "")
                 return "";
             componentes = p.Split('-');
             if (componentes.Length < 2 || componentes[1].Length == 0 || componentes[1].Length > 3)
                 return p;
-            r = componentes[0] + "-" + ceros.Substring(0, 3 - componentes[1].Length) + componentes[1];
-            return r;
+            return componentes[0] + "-" + ceros.Substring(0, 3 - componentes[1].Length) + componentes[1];
         }
 
         internal void cambiaEstado(string estado, DateTime horaPresente, DateTime horaCalculada)
