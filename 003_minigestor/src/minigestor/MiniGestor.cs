@@ -107,10 +107,10 @@ namespace minigestor
         {
             try
             {
-                int i = int.Parse(msj);
+                int esperados = int.Parse(msj);
                 candidatos.vaciar();
                 candidatosRecibidos = 0;
-                candidatosEsperados = i;
+                candidatosEsperados = esperados;
                 if (candidatosEsperados == 0)
                 {
                     ajustesFinRegistrosCandidatos();
