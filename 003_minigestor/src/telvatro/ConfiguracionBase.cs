@@ -256,10 +256,10 @@ namespace telvatro
   {
     public string clave;
     public string valor;
-    public Dato(string p1, string p2)
+    public Dato(string clave, string valor)
     {
-      clave = p1;
-      valor = p2;
+      this.clave = clave;
+      this.valor = valor;
     }
   }
 
