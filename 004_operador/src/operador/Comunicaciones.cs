@@ -262,7 +262,7 @@ namespace operador
                         principal.reiniciarConEstado();
                         break;
                     case MSG_RECIBIDO.ESTADO_COLAS:
-                        principal.reeenviar(msg);
+                        principal.reenviar(msg);
                         break;
                     case MSG_RECIBIDO.ESTADO_CITA:
                         break;

@@ -1900,7 +1900,7 @@ namespace operador
 		    comm.enviar(COD_ENVIADO.SOLICITO_AUTOENVIO_COLACERO,nif,nombre,colaCero);
         }
 	
-        internal void reeenviar(string msg)
+        internal void reenviar(string msg)
         {
             if (msg == "NO AUTORIZADO")
             {
