@@ -916,7 +916,7 @@ namespace operador
             pulsadoLibre();
         }
 
-        private void btDdescanso_Click(object sender, EventArgs e)
+        private void btDescanso_Click(object sender, EventArgs e)
         {
             pulsadoDescanso();
         }
@@ -2282,7 +2282,7 @@ namespace operador
             this.btDescanso.TabStop = false;
             this.btDescanso.Text = "   No Disponible";
             this.btDescanso.UseVisualStyleBackColor = true;
-            this.btDescanso.Click += new System.EventHandler(this.btDdescanso_Click);
+            this.btDescanso.Click += new System.EventHandler(this.btDescanso_Click);
             // 
             // btFinalizar
             // 
