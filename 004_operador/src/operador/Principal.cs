@@ -1657,9 +1657,9 @@ namespace operador
         {
             string[] datos = msg.Split('|');
             string idMensaje = datos[0];
-            string querido = datos[1];
+            string texto = datos[1];
             traerAlFrente();
-            MessageBox.Show(querido.Replace("#", "\n"), "Mensaje del " + nomOrigen, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show(texto.Replace("#", "\n"), "Mensaje del " + nomOrigen, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             if (nomOrigen != "NoRetorno")
                 comm.enviar(COD_ENVIADO.MENSAJE_RECIBIDO, idMensaje);
         }
