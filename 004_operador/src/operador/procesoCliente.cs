@@ -36,8 +36,8 @@ namespace operador
         try
         {
             string[] parametros = msg.Split('|');
-            string urlAnulacion = parametros[3];
-            ColeccionColas.Registro cola = ColeccionColas.unica().get(urlAnulacion);
+            string codigoCola = parametros[3];
+            ColeccionColas.Registro cola = ColeccionColas.unica().get(codigoCola);
             cliente = null;
             cliente = new ProcesoClienteSimple(central);
 
