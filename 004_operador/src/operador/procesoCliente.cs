@@ -38,7 +38,6 @@ namespace operador
             string[] parametros = msg.Split('|');
             string codigoCola = parametros[3];
             ColeccionColas.Registro cola = ColeccionColas.unica().get(codigoCola);
-            cliente = null;
             cliente = new ProcesoClienteSimple(central);
 
             cliente.nif = parametros[0];
