@@ -156,27 +156,27 @@ namespace operador
         {
            
 
-                foreach (RegistroCatEstadistica beta in datos)
+                foreach (RegistroCatEstadistica registro in datos)
                 {
-                    string[] listaFavoBeta1 = listaFavoritasCatEstadisticas.Split(',');
-                    bool resul = buscarenArrayListaFavoCatEsta(beta.codigo, listaFavoBeta1);
+                    string[] codigosFavoritos = listaFavoritasCatEstadisticas.Split(',');
+                    bool resul = buscarenArrayListaFavoCatEsta(registro.codigo, codigosFavoritos);
                     if (resul == true)
                     {
-                        beta.favorita = true;
+                        registro.favorita = true;
                     }
                     else
                     {
-                        beta.favorita = false;
+                        registro.favorita = false;
                     }
                 }
             
         }
 
-        private bool buscarenArrayListaFavoCatEsta(string vcodigo, string[] listaFavoBeta1)
+        private bool buscarenArrayListaFavoCatEsta(string vcodigo, string[] codigosFavoritos)
         {
-            for (int i = 0; i < listaFavoBeta1.Length; i++)
+            for (int i = 0; i < codigosFavoritos.Length; i++)
             {
-                if (listaFavoBeta1[i] == vcodigo) return true;
+                if (codigosFavoritos[i] == vcodigo) return true;
             }
             return false;
         }
@@ -184,11 +184,11 @@ namespace operador
         public string listaFavoritas()
         {
             StringBuilder sb = new StringBuilder(150);
-            foreach (RegistroCatEstadistica beta in datos)
+            foreach (RegistroCatEstadistica registro in datos)
             {
-                if (beta.favorita)
+                if (registro.favorita)
                 {
-                    sb.Append(beta.codigo).Append(',');
+                    sb.Append(registro.codigo).Append(',');
                 }
             }
             if (sb.Length > 0)
