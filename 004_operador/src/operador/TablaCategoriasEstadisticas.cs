@@ -159,8 +159,7 @@ namespace operador
                 foreach (RegistroCatEstadistica registro in datos)
                 {
                     string[] codigosFavoritos = listaFavoritasCatEstadisticas.Split(',');
-                    bool resul = buscarenArrayListaFavoCatEsta(registro.codigo, codigosFavoritos);
-                    if (resul == true)
+                    if (buscarenArrayListaFavoCatEsta(registro.codigo, codigosFavoritos))
                     {
                         registro.favorita = true;
                     }

@@ -461,8 +461,7 @@ namespace telvatro
 
         private  DateTime JavaTimeToDateTime(long jt)
         {
-            DateTime dt = DateTime.FromFileTime((jt + epoch ) * 10000);
-            return dt;
+            return DateTime.FromFileTime((jt + epoch ) * 10000);
         }
 
         /// <summary>

@@ -17,8 +17,7 @@ namespace telvatro.utiles
                 {
                     return true;
                 }
-                bool check = IdenFiscal.ValFiscal.valIden(nifEntra);
-                return check;
+                return IdenFiscal.ValFiscal.valIden(nifEntra);
             }
             catch
             {
