@@ -133,7 +133,7 @@ namespace operador
                 RegistroCatEstadistica r = datos[i];
                 if (r.categoria.Equals(valor))
                 {
-                    return r.codigo.ToString().Trim();
+                    return r.codigo.Trim();
                 }
 
             }
