@@ -40,15 +40,15 @@ namespace telvatro.sockets
         {
             set
             {
-                bool tmp = _abierto;
+                bool estabaAbierto = _abierto;
 
-                if(tmp == true)
+                if(estabaAbierto == true)
                 {
 					close();
 				}
                 _host = value;
 
-                if(tmp == true)
+                if(estabaAbierto == true)
                 {
                     open();
                 }
@@ -60,14 +60,14 @@ namespace telvatro.sockets
         {
             set
             {
-                bool tmp = _abierto;
+                bool estabaAbierto = _abierto;
 
-                if(tmp == true)
+                if(estabaAbierto == true)
                 {
 					close();
 				}
                 _puerto = value;
-                if(tmp == true)
+                if(estabaAbierto == true)
                 {
                     open();
                 }
