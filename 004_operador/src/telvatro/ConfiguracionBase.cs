@@ -73,11 +73,11 @@ namespace telvatro
 			
 			// Only the first '=' splits: "a=b=c" yields key "a" and value "b=c", and a line
 			// with no '=' yields the key with an empty value.
-			string[] temp = linea.Split(new char[] { '=' }, 2);
-			string clave = temp[0].Trim();
+			string[] partes = linea.Split(new char[] { '=' }, 2);
+			string clave = partes[0].Trim();
 			string valor = "";
-			if (temp.Length > 1)
-				valor = temp[1].Trim();
+			if (partes.Length > 1)
+				valor = partes[1].Trim();
 			// A repeated key overwrites in place: "x=1" followed by "X=2" leaves one entry, at the
 			// first position, with value "2".
 			ponValor(clave, valor);
