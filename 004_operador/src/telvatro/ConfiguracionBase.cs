@@ -66,8 +66,7 @@ namespace telvatro
 			{
                 // "##" marks a raw line to write back verbatim, so looking up "##" would return
                 // the first such line.
-                Dato d1 = new Dato("##", linea);
-                data.Add(d1);
+                data.Add(new Dato("##", linea));
 				return;
 			}
 			
@@ -227,12 +226,11 @@ namespace telvatro
 					// Expects "r,g,b", for example "255, 128, 0" for opaque orange; fewer parts,
 					// non-numbers or components outside 0–255 throw and fall back to the default.
 					string[] v = dato.valor.Split(',');
-					System.Drawing.Color c = System.Drawing.Color.FromArgb(
+					return System.Drawing.Color.FromArgb(
 						int.Parse(v[0].Trim()),
 						int.Parse(v[1].Trim()),
 						int.Parse(v[2].Trim())
 						);
-					return c;
 				}
 				catch { }
 			}
