@@ -1991,8 +1991,8 @@ namespace operador
             facl = null;
             if (conMensaje)
             {
-		        TimeSpan diff1 = DateTime.Now - cliente.horaInicio; 
-                string txt = string.Format("-- Cita Demasiado Larga --# La mesa {0} lleva {1} minutos atendiendo una cita", comm.mesa, ((int)diff1.TotalMinutes).ToString());
+		        TimeSpan diff = DateTime.Now - cliente.horaInicio; 
+                string txt = string.Format("-- Cita Demasiado Larga --# La mesa {0} lleva {1} minutos atendiendo una cita", comm.mesa, ((int)diff.TotalMinutes).ToString());
                 comm.enviar(COD_ENVIADO.MENSAJE_AL_ADMINISTRADOR, txt);
                 timerCitaLarga.Stop();
                 // Reseteo el temporizador para no abusar del operador...
